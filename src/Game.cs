@@ -83,7 +83,7 @@ public class Game : MonoBehaviour
         tfps.Rings = Rings;
         htps = (HowToPlayScript)gameObject.GetComponent(typeof(HowToPlayScript));
         // The how-to-play overlay opens only on the first level of the normal pack.
-        if (LevelHandler.CurrentPack == LevelPack.Normal && LevelHandler.currentLevel == 0)
+        if (LevelHandler.CurrentPack == LevelHandler.LevelPack.Green && LevelHandler.currentLevel == 0)
             htps.Active = true;
     }
 
@@ -628,11 +628,11 @@ public class Game : MonoBehaviour
         LevelHandler.ClearLevel(LevelHandler.currentLevel);
         // Level 20 of the normal pack is the last free level and shows the thank-you screen
         // instead of the completion menu.
-        if (LevelHandler.CurrentPack == LevelPack.Normal && LevelHandler.currentLevel == 20)
+        if (LevelHandler.CurrentPack == LevelHandler.LevelPack.Green && LevelHandler.currentLevel == 20)
         {
             tfps.Active = true;
         }
-        else if (LevelHandler.CurrentPack == LevelPack.Normal && LevelHandler.currentLevel == 7)
+        else if (LevelHandler.CurrentPack == LevelHandler.LevelPack.Green && LevelHandler.currentLevel == 7)
         {
             GiftizBinding.missionComplete();
             cs.Complete = true;

@@ -51,7 +51,7 @@ public class MobilMenuSystem : MonoBehaviour
 	{
 		switch (LevelHandler.CurrentPack)
 		{
-			case LevelHandler.LevelPack.Community:
+			case LevelHandler.LevelPack.Green:
 				CurrentMenu = new MobilLevelMenu(this);
 				break;
 			default:
