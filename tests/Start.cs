@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts a scene the way the Player does, with fresh data folders, and runs the Player's commands;
+/// everything the run prints is kept in Output.
+/// </summary>
+public abstract class Start
+{
+    protected readonly List<string> Output = new List<string>();
+    protected readonly string Data = Path.Combine(Path.GetTempPath(), "strips-tests", Guid.NewGuid().ToString("N"));
+
+    protected Start()
+    {
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Data, "persistent"));
+        Environment.SetEnvironmentVariable("DATA_PATH", Path.Combine(Data, "data"));
+        EngineHost.Output = Output.Add;
+        LevelHandler.CurrentPack = (LevelHandler.LevelPack)(-1);
+        GiftizBinding.giftizButtonState = GiftizBinding.GiftizButtonState.NAKED;
+        SettingsController.Sound = true;
+        Scenes.Register();
+    }
+
+    protected void Begin(string scene)
+    {
+        EngineHost.LoadScene(scene);
+        EngineHost.Frame(0f, 0f, false);
+    }
+
+    protected void Run(params string[] commands)
+    {
+        foreach (string command in commands)
+            Commands.Run(command);
+        Assert.DoesNotContain(Output, line => line.StartsWith("exception"));
+    }
+
+    /// <summary>What the last frame drew, as the screen command prints it.</summary>
+    protected List<string> Screen()
+    {
+        return new List<string>(EngineHost.Drawn);
+    }
+}
