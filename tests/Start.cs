@@ -32,6 +32,18 @@ public abstract class Start
         EngineHost.Frame(0f, 0f, false);
     }
 
+    /// <summary>Starts scene Level1 on level n of the Green pack, as a pick in the level list does.</summary>
+    protected void Level(int n)
+    {
+        LevelHandler.CurrentPack = LevelHandler.LevelPack.Green;
+        LevelHandler.SetUpFileandPath();
+        LevelHandler.LoadLevelProgress();
+        LevelHandler.currentLevel = n;
+        Begin("Level1");
+    }
+
+    protected static Game Game => GameObject.Find("Level").GetComponent<Game>();
+
     protected void Run(params string[] commands)
     {
         foreach (string command in commands)
