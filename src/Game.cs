@@ -82,7 +82,7 @@ public class Game : MonoBehaviour
         tfps.strips = strips;
         tfps.Rings = Rings;
         htps = (HowToPlayScript)gameObject.GetComponent(typeof(HowToPlayScript));
-        // The how-to-play overlay opens only on the first level of the normal pack.
+        // The how-to-play overlay opens only on the first level of the Green pack.
         if (LevelHandler.CurrentPack == LevelHandler.LevelPack.Green && LevelHandler.currentLevel == 0)
             htps.Active = true;
     }
@@ -626,7 +626,7 @@ public class Game : MonoBehaviour
     {
         // The level is marked cleared before the next screen is picked.
         LevelHandler.ClearLevel(LevelHandler.currentLevel);
-        // Level 20 of the normal pack is the last free level and shows the thank-you screen
+        // Level 20 of the Green pack is the last free level and shows the thank-you screen
         // instead of the completion menu.
         if (LevelHandler.CurrentPack == LevelHandler.LevelPack.Green && LevelHandler.currentLevel == 20)
         {
