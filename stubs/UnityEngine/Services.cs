@@ -17,7 +17,7 @@ namespace UnityEngine
         {
             string path = Environment.GetEnvironmentVariable(variable);
             if (string.IsNullOrEmpty(path))
-                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".paperstrips", fallback);
+                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".strip-puzzle", fallback);
             Directory.CreateDirectory(path);
             return path;
         }
