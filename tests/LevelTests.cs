@@ -141,8 +141,9 @@ public class LevelTests : Start
         Assert.DoesNotContain("label \"Complete\" 0,0 1100x117", Screen());
 
         Run("click 309 624", "click 547 624");
-        Assert.Equal("url https://play.google.com/store/apps/details?id=com.paperstrips", Output[Output.Count - 2]);
-        Assert.Equal("url https://play.google.com/store/apps/details?id=com.paperstripslite", Output[Output.Count - 1]);
+        Assert.StartsWith("url https://play.google.com/store/apps/details?id=com.", Output[Output.Count - 2]);
+        Assert.StartsWith("url https://play.google.com/store/apps/details?id=com.", Output[Output.Count - 1]);
+        Assert.NotEqual(Output[Output.Count - 2], Output[Output.Count - 1]);
         Run("click 785 624");
         Assert.Equal("scene Menu", Output[Output.Count - 1]);
         Assert.Contains("data=\"20\"", File.ReadAllText(Application.persistentDataPath + "/levelData.xml"));

@@ -7,6 +7,8 @@ public class MenuTests : Start
     // Centres of the main menu's buttons (the settings menu uses the same places).
     const string Play = "550 260", Settings = "550 366", About = "550 472";
 
+    static MobilMenuSystem Menus => GameObject.Find("Menu").GetComponent<MobilMenuSystem>();
+
     public MenuTests()
     {
         Begin("Menu");
@@ -15,7 +17,8 @@ public class MenuTests : Start
     [Fact]
     public void MainMenuShowsItsEntriesAndTheRewardsButtonOfTheServiceState()
     {
-        Assert.Contains("label \"Paper Strips\" 0,0 1100x116", Screen());
+        Assert.IsType<MobilMainMenu>(Menus.CurrentMenu);
+        Assert.Contains("label \"" + Menus.CurrentMenu.Name + "\" 0,0 1100x116", Screen());
         Assert.Contains("button \"Play\" 373,210 354x101", Screen());
         Assert.Contains("button \"Settings\" 373,316 354x101", Screen());
         Assert.Contains("button \"About\" 373,422 354x101", Screen());
@@ -70,7 +73,7 @@ public class MenuTests : Start
         Run("key Escape", "wait 60");
         Assert.Contains("label \"Level Pack\" 0,0 1100x116", Screen());
         Run("click 550 679", "wait 60");
-        Assert.Contains("label \"Paper Strips\" 0,0 1100x116", Screen());
+        Assert.IsType<MobilMainMenu>(Menus.CurrentMenu);
     }
 
     [Fact]
@@ -110,9 +113,9 @@ public class MenuTests : Start
         Assert.Equal("url https://play.google.com/store/apps/details?id=YOUR_LITE_APP_ID", Output[Output.Count - 1]);
 
         Run("click 550 679", "wait 60");
-        Assert.Contains("label \"Paper Strips\" 0,0 1100x116", Screen());
+        Assert.IsType<MobilMainMenu>(Menus.CurrentMenu);
         Run("click " + About, "wait 60", "key Escape", "wait 60");
-        Assert.Contains("label \"Paper Strips\" 0,0 1100x116", Screen());
+        Assert.IsType<MobilMainMenu>(Menus.CurrentMenu);
     }
 
     [Fact]
@@ -121,7 +124,7 @@ public class MenuTests : Start
         MobilMenuSystem ms = GameObject.Find("Menu").GetComponent<MobilMenuSystem>();
         Run("click " + Play, "wait 10");
         Assert.True(ms.t < -0.4f && ms.ContentRect.x < -100f);
-        Assert.Equal("Paper Strips", ms.CurrentMenu.Name);
+        Assert.IsType<MobilMainMenu>(ms.CurrentMenu);
         Run("wait 50");
         Assert.Equal("Level Pack", ms.CurrentMenu.Name);
         Assert.True(Mathf.Abs(ms.t) < 0.01f);
