@@ -121,7 +121,7 @@ public class MenuTests : Start
     [Fact]
     public void MenusSlideAndBackgroundRingsComeAndGo()
     {
-        MobilMenuSystem ms = GameObject.Find("Menu").GetComponent<MobilMenuSystem>();
+        MobilMenuSystem ms = Menus;
         Run("click " + Play, "wait 10");
         Assert.True(ms.t < -0.4f && ms.ContentRect.x < -100f);
         Assert.IsType<MobilMainMenu>(ms.CurrentMenu);
