@@ -606,10 +606,10 @@ public static class MeshHelper
 	static int MakeSquare(int x, int y, List<Vector3> newVerts, 
 		List<int> newTriangles, List<Vector3> newNormals, int tri)
 	{
+		newVerts.Add(new Vector3(x*side - halfX, a, y*side - side + halfY));
+		newVerts.Add(new Vector3(x*side + side - halfX, a, y*side - side + halfY));
 		newVerts.Add(new Vector3(x*side - halfX, a, y*side + halfY));
 		newVerts.Add(new Vector3(x*side + side - halfX, a, y*side + halfY));
-		newVerts.Add(new Vector3(x*side - halfX, a, y*side + side + halfY));
-		newVerts.Add(new Vector3(x*side + side - halfX, a, y*side + side + halfY));
 		
 		// Winding 0-2-1 and 1-2-3 makes the quad face +Y.
 		newTriangles.Add(tri);
@@ -634,10 +634,10 @@ public static class MeshHelper
 	{
 		const float border = 0.02f;
 		
-		newVerts.Add(new Vector3(x*side - halfX + border, a, y*side + halfY + border));
-		newVerts.Add(new Vector3(x*side + side - halfX - border, a, y*side + halfY + border));
-		newVerts.Add(new Vector3(x*side - halfX + border, a, y*side + side + halfY - border));
-		newVerts.Add(new Vector3(x*side + side - halfX - border, a, y*side + side + halfY - border));
+		newVerts.Add(new Vector3(x*side - halfX + border, a, y*side - side + halfY + border));
+		newVerts.Add(new Vector3(x*side + side - halfX - border, a, y*side - side + halfY + border));
+		newVerts.Add(new Vector3(x*side - halfX + border, a, y*side + halfY - border));
+		newVerts.Add(new Vector3(x*side + side - halfX - border, a, y*side + halfY - border));
 		
 		newTriangles.Add(tri);
 		newTriangles.Add(tri+2);

@@ -114,9 +114,11 @@ public class RuleTests : Start
         MeshHelper.GetTopMapMesh2(strip, top);
         Assert.Equal(8, bottom.vertices.Length);
         Assert.Equal(new[] { 0, 2, 1, 1, 2, 3, 4, 6, 5, 5, 6, 7 }, bottom.triangles);
-        Assert.Equal("-0.55,0,0.35", At(bottom.vertices[0]));
-        Assert.Equal("-0.35,0,0.35", At(bottom.vertices[5]));
-        Assert.Equal("-0.45,0,0.25", At(top.vertices[4]));
+        // The board is centred: row 0 spans z 0.25 to 0.35.
+        Assert.Equal("-0.55,0,0.25", At(bottom.vertices[0]));
+        Assert.Equal("-0.55,0,0.35", At(bottom.vertices[2]));
+        Assert.Equal("-0.35,0,0.25", At(bottom.vertices[5]));
+        Assert.Equal("-0.45,0,0.15", At(top.vertices[4]));
         // Atlas tiles: straight (1,0) and turning (1,2) below; turning (2,1) and straight (0,0) above.
         Assert.Equal("0.252,0.998,0", At(bottom.uv2[0]));
         Assert.Equal("0.252,0.498,0", At(bottom.uv2[4]));
@@ -127,7 +129,11 @@ public class RuleTests : Start
         layer[0][1] = Cell.blue;
         MeshHelper.GetShadowMapMesh(strip.GetRange(0, 2), shadow, layer);
         Assert.Equal(4, shadow.vertices.Length);
-        Assert.Equal("-0.45,0,0.35", At(shadow.vertices[0]));
+        Assert.Equal("-0.45,0,0.25", At(shadow.vertices[0]));
+
+        Mesh ring = new Mesh();
+        MeshHelper.GetRingMesh(10, 6, ring);
+        Assert.Equal("0.47,0,-0.33", At(ring.vertices[0]));
     }
 
     [Fact]
