@@ -72,6 +72,10 @@ public class MobilSettingsMenu : MobilMenu
 			MouseActive = false;
 		}
 		
+		// Return is read here, once a frame; Draw may run for several GUI events in one frame.
+		if (Input.GetKeyDown(KeyCode.Return))
+			ButtonPressed = true;
+		
 		// Escape goes back to a new main menu with the backward slide.
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
@@ -112,7 +116,7 @@ public class MobilSettingsMenu : MobilMenu
 			}
 		}
 		
-		if (ButtonPressed || Input.GetKeyDown(KeyCode.Return))
+		if (ButtonPressed)
 		{
 			switch (SelectedIndex)
 			{

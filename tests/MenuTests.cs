@@ -98,6 +98,13 @@ public class MenuTests : Start
         Assert.Contains("sound=\"False\"", File.ReadAllText(persistent + "/Settings.xml"));
         Assert.Contains("button \"Sound: On\" 373,422 354x101", Screen());
 
+        // Unity draws a menu for several GUI events in a frame; a second draw must not toggle back.
+        Run("key Return");
+        Menus.CurrentMenu.Draw(Menus.ContentRect);
+        Assert.True(SettingsController.Sound);
+        Run("key Return");
+        Assert.False(SettingsController.Sound);
+
         Output.Clear();
         LevelHandler.currentLevel = 1;
         Begin("Level1");
