@@ -23,6 +23,7 @@ public static class SoundHandler
 		
 		for(int i=0;i<numSound;i++)
 		{
+			AudioSources[i] = new GameObject("SoundHandler").AddComponent<AudioSource>();
 			AudioSources[i].clip = Resources.Load("sound/"+((Sound)i).ToString()) as AudioClip;
 		}
 	}
