@@ -68,8 +68,12 @@ public class MapEditor : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.C))
         {
             // Loading replaces the strips array, so graphics and grids must be rebuilt to match
-            // its new length.
+            // its new length; the old strip and ring graphics go.
+            Ring[] oldRings = Rings;
             gameSaveLoad.Load(level, ref strips, ref Rings);
+            for (int i = 0; i < oldRings.Length; i++)
+                oldRings[i].DestroyGraphics();
+            RemoveStripGraphic();
             CreateStripGraphic();
             UpdateMap();
         }
@@ -132,7 +136,8 @@ public class MapEditor : MonoBehaviour
 
     /// <summary>
     /// Drag handler. Horizontal steps are added on the lower layer and vertical steps on the upper
-    /// layer. A blocked cell ends the drag until the button is released.
+    /// layer. A blocked cell ends the drag until the button is released; so does a turn onto the
+    /// other layer where that layer is filled at the current cell.
     /// </summary>
     void MouseTracker()
     {
@@ -173,7 +178,7 @@ public class MapEditor : MonoBehaviour
                                 xDiff = -1;
 
                         if (prevX + xDiff < mapX && prevX + xDiff >= 0)
-                            if (!MapCollision(prevX + xDiff, prevY, false))
+                            if (!MapCollision(prevX + xDiff, prevY, false) && (!activeStripElement[activeStripElement.Count - 1].layer || !MapCollision(prevX, prevY, false)))
                             {
                                 prevX += xDiff;
                                 AddElement(activeStripElement, prevX, prevY, false);
@@ -190,7 +195,7 @@ public class MapEditor : MonoBehaviour
                                 yDiff = -1;
 
                         if (prevY + yDiff < mapY && prevY + yDiff >= 0)
-                            if (!MapCollision(prevX, prevY + yDiff, true))
+                            if (!MapCollision(prevX, prevY + yDiff, true) && (activeStripElement[activeStripElement.Count - 1].layer || !MapCollision(prevX, prevY, true)))
                             {
                                 prevY += yDiff;
                                 AddElement(activeStripElement, prevX, prevY, true);
@@ -464,7 +469,7 @@ public class MapEditor : MonoBehaviour
 
 
     /// <summary>
-    /// Handles Rings being null after RemoveRings by starting a new one-element array.
+    /// Handles a null Rings by starting a new one-element array.
     /// </summary>
     void CreateRing(int x, int y, Cell color)
     {
@@ -483,7 +488,7 @@ public class MapEditor : MonoBehaviour
         for (int i = 0; i < Rings.Length; i++)
             Rings[i].DestroyGraphics();
 
-        // Update and CreateRing both accept a null Rings, so clearing by null is expected here.
-        Rings = null;
+        // An empty array, not null, so a second X or a save (Z) after it still works.
+        Rings = new Ring[0];
     }
 }

@@ -33,8 +33,8 @@ public class EditorTests : Start
         Assert.Equal("blue@0,0 red@0,0 yellow@1,0 green@1,0 gray@1,0 | blue@0,6t | red@0,6t | yellow@0,6t | green@0,6t | gray@0,6t"
             + " | blue@10,6b | red@10,6b | yellow@10,6b | green@10,6b | gray@10,6b", Board());
 
-        Run("key X", "wait 1");
-        Assert.Null(Editor.Rings);
+        Run("key X", "key X", "key Z", "wait 1");
+        Assert.Empty(Editor.Rings);
         Assert.Null(GameObject.Find("Ring(Clone)"));
     }
 
@@ -48,6 +48,10 @@ public class EditorTests : Start
 
         Run("drag 250 150 250 250", "wait 1");
         Assert.Equal("blue@3,1 | blue@1,1b blue@2,1b blue@2,1t blue@2,2t | red@5,0t red@5,1t red@5,1b red@6,1b", Board());
+
+        // A turn onto the lower layer at (6,1), where red lies below, is blocked too.
+        Run("move 650 50", "key E", "drag 650 50 650 150 750 150");
+        Assert.EndsWith("| yellow@6,0t yellow@6,1t", Board());
     }
 
     [Fact]
@@ -58,6 +62,10 @@ public class EditorTests : Start
         Assert.Contains("<ring x=\"3\" y=\"1\" cell=\"red\" />", File.ReadAllText(level));
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Application.dataPath + "\\LevelImage\\lvl1.png")[..4]);
         string saved = Board();
+        GameObject strip = GameObject.Find("TopRed"), ring = GameObject.Find("Ring(Clone)");
+        Run("key C", "wait 1");
+        Assert.NotSame(strip, GameObject.Find("TopRed"));
+        Assert.NotSame(ring, GameObject.Find("Ring(Clone)"));
 
         Begin("MapEditor");
         Assert.Equal(string.Empty, Board());
