@@ -200,6 +200,8 @@ public class CompleteScript : MonoBehaviour {
 			tex.Apply();
 			
 			
+		if(pauseImage != null)
+			Destroy(pauseImage);
 		pauseImage = tex;
  
 	}

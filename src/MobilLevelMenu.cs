@@ -118,6 +118,7 @@ public class MobilLevelMenu : MobilMenu {
 		if(SelectedIndex != -1) {
 			LevelHandler.LoadLevel(SelectedIndex);
 			ButtonPressed = false;
+			SelectedIndex = -1;
 		}
 		
 		ms.BackButton(new MobilLevelPackMenu(ms));
