@@ -88,7 +88,7 @@ public class GameSaveLoad
         // Reading is flat: each strip start element closes the list before it, so the last list is
         // added after the loop.
         List<Ring> tmpRings = new List<Ring>();
-        List<List<StripElement>> tmpPasteMeInPlease = new List<List<StripElement>>();
+        List<List<StripElement>> tmpStrips = new List<List<StripElement>>();
         List<StripElement> tmpStripElements = null;
 
         using (XmlReader xr = XmlReader.Create(_FileLocation + "\\" + _FileName))
@@ -107,7 +107,7 @@ public class GameSaveLoad
                         case "strip":
                             if (tmpStripElements != null)
                             {
-                                tmpPasteMeInPlease.Add(tmpStripElements);
+                                tmpStrips.Add(tmpStripElements);
                                 tmpStripElements = new List<StripElement>();
                             }
                             else
@@ -124,8 +124,8 @@ public class GameSaveLoad
         }
         rings = tmpRings.ToArray();
         // With no strip in the file this adds null, giving an array holding one null strip.
-        tmpPasteMeInPlease.Add(tmpStripElements);
-        strips = tmpPasteMeInPlease.ToArray();
+        tmpStrips.Add(tmpStripElements);
+        strips = tmpStrips.ToArray();
     }
 
     private void LoadLevelDataWeb(int level, ref List<StripElement>[] strips, ref Ring[] rings)
@@ -139,7 +139,7 @@ public class GameSaveLoad
         }
 
         List<Ring> tmpRings = new List<Ring>();
-        List<List<StripElement>> tmpPasteMeInPlease = new List<List<StripElement>>();
+        List<List<StripElement>> tmpStrips = new List<List<StripElement>>();
         List<StripElement> tmpStripElements = null;
 
         using (XmlReader xr = XmlReader.Create(new System.IO.StringReader(www_reader.data)))
@@ -156,7 +156,7 @@ public class GameSaveLoad
                         case "strip":
                             if (tmpStripElements != null)
                             {
-                                tmpPasteMeInPlease.Add(tmpStripElements);
+                                tmpStrips.Add(tmpStripElements);
                                 tmpStripElements = new List<StripElement>();
                             }
                             else
@@ -170,7 +170,7 @@ public class GameSaveLoad
             }
         }
         rings = tmpRings.ToArray();
-        tmpPasteMeInPlease.Add(tmpStripElements);
-        strips = tmpPasteMeInPlease.ToArray();
+        tmpStrips.Add(tmpStripElements);
+        strips = tmpStrips.ToArray();
     }
 }
