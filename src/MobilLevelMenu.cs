@@ -84,7 +84,7 @@ public class MobilLevelMenu : MobilMenu {
 		GUILayout.BeginArea (Area);
 
 		bh = Area.height / 3f;
-		bw = bh * 1.5714285f;
+		bw = bh * (11f / 7f);
 		float ssh = 0; //selected square height addition
 		
 		int outside = 0;

@@ -43,7 +43,7 @@ public class MobilLevelPackMenu : MobilMenu {
     public override void Draw(Rect Area) {
 		GUILayout.BeginArea (Area);
 		bh = Area.height / 3f;
-		bw = bh * 1.5714285f;
+		bw = bh * (11f / 7f);
 		//Draw Buttons
 		int numPacks = System.Enum.GetNames(typeof(LevelHandler.LevelPack)).Length;
 		int i=0;
