@@ -622,7 +622,7 @@ public static class MeshHelper
 		newNormals.Add(Vector3.forward);
 		newNormals.Add(Vector3.forward);
 		
-		return tri = tri+4;
+		return tri+4;
 	}
 	
 	/// <summary>
@@ -649,7 +649,7 @@ public static class MeshHelper
 		newNormals.Add(Vector3.forward);
 		newNormals.Add(Vector3.forward);
 		
-		return tri = tri+4;
+		return tri+4;
 	}
 	
 	static void MakeSquareUV(int x, int y, float uvX, float uvY, List<Vector2> newUVs)
