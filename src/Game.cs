@@ -132,7 +132,7 @@ public class Game : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {
-            Vector2 mousePos = (Vector2)AspectUtility.mousePosition;
+            Vector2 mousePos = AspectUtility.mousePosition;
             int X = (int)(mousePos.x / cellSide);
             // Screen y runs upward while grid rows run downward, so the row is measured from the
             // top.
